@@ -1,0 +1,194 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using UnityStandardAssets.ImageEffects;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+
+/// <summary>
+/// Per-run timer, score and colour stages; the statics are reset in Start because they outlive
+/// scene reloads.
+/// </summary>
+public class GameManager : MonoBehaviour {
+    public GameObject cube;
+    public static int Score;
+    public static float Timer;
+    public static float timer;
+    public static int score;
+    public Color[] colorcam;
+    public static int colormanager;
+    public static int colman;
+    public Material matR;
+    public Material matY;
+    public Image butR;
+    public Image butY;
+    public Text time;
+    public Text scoret;
+
+    // Use this for initialization
+    void Start () {
+        timer = 0;
+        PlatformLogiv.count = 0;
+        GameLogic.FirstRound = true;
+        score = 0;
+        colormanager = 0;
+        colman = 0;
+	}
+	// Update is called once per frame
+	void Update () {
+        // The timer keeps running after the run ends, until the scene reloads.
+        timer += Time.deltaTime;
+        CallChangeColor();
+        CheckAchievemnt();
+    }
+    void OnGUI()
+    {
+        // For example, 125.4 s shows as "2:05".
+        int minutes = Mathf.FloorToInt(timer / 60F);
+        int seconds = Mathf.FloorToInt(timer - minutes * 60);
+
+        string niceTime = string.Format("{0:0}:{1:00}", minutes, seconds);
+        time.text = niceTime;
+        scoret.text = score.ToString();
+    }
+
+    //Change color cam
+    public void CallChangeColor()
+    {
+        // This runs every frame, so a new 1 s camera tween starts each frame toward the target for
+        // the current stage.
+        if (colormanager < 5)
+        {
+            Camera.main.DOColor(Color.black, 1).SetEase(Ease.OutSine);
+        }
+        else
+        if (colormanager < 10)
+        {
+            Camera.main.DOColor(Color.blue, 1).SetEase(Ease.OutSine);
+        }
+        else
+        if (colormanager < 15)
+        {
+            Camera.main.DOColor(Color.magenta, 1).SetEase(Ease.OutSine);
+        }
+        else
+        if (colormanager < 25)
+        {
+            Camera.main.DOColor(Color.magenta, 1).SetEase(Ease.OutSine);
+        }
+        else
+        if (colormanager < 35)
+        {
+            Camera.main.DOColor(Color.green, 1).SetEase(Ease.OutSine);
+        }
+        else
+        if (colormanager < 45)
+        {
+            // colorcam needs at least 4 entries once colormanager reaches 35.
+            Camera.main.DOColor(colorcam[0], 1).SetEase(Ease.OutSine);
+        }
+        else
+        if (colormanager < 55)
+        {
+            Camera.main.DOColor(colorcam[1], 1).SetEase(Ease.OutSine);
+        }
+        else
+        if (colormanager < 65)
+        {
+            Camera.main.DOColor(colorcam[2], 1).SetEase(Ease.OutSine);
+        }
+        else
+        if (colormanager < 75)
+        {
+            Camera.main.DOColor(colorcam[3], 1).SetEase(Ease.OutSine);
+        }
+        else
+        {
+            // At 75 the stages start again from black; the camera keeps its last colour for that
+            // one frame.
+            colormanager = 0;
+        }
+
+        // Both materials and both buttons change together, so the button colours always match the
+        // platform colours in each 25-landing stage.
+        if (colman < 25)
+        {
+            matR.DOColor(Color.red, .5f);
+            butR.DOColor(Color.red, .5f);
+            matY.DOColor(Color.yellow, .5f);
+            butY.DOColor(Color.yellow, .5f);
+        }
+        else
+        if (colman < 50)
+        {
+            matR.DOColor(Color.green, .5f);
+            butR.DOColor(Color.green, .5f);
+            matY.DOColor(Color.blue, .5f);
+            butY.DOColor(Color.blue, .5f);
+        }
+        else
+        if (colman < 75)
+        {
+            matR.DOColor(Color.black, .5f);
+            butR.DOColor(Color.black, .5f);
+            matY.DOColor(Color.red, .5f);
+            butY.DOColor(Color.red, .5f);
+        }
+        else
+        if (colman < 100)
+        {
+            matR.DOColor(Color.magenta, .5f);
+            butR.DOColor(Color.magenta, .5f);
+            matY.DOColor(Color.grey, .5f);
+            butY.DOColor(Color.grey, .5f);
+        }
+        else
+        if (colman < 150)
+        {
+            matR.DOColor(Color.yellow, .5f);
+            butR.DOColor(Color.yellow, .5f);
+            matY.DOColor(Color.red, .5f);
+            butY.DOColor(Color.red, .5f);
+        }
+        else
+        {
+            colman = 0;
+        }
+    }
+
+    public void CheckAchievemnt()
+    {
+        // Thresholds are checked every frame, so each reached achievement is reported again every
+        // frame; the reports run from lowest to highest.
+        if (score >= 5)
+        {          
+            Social.ReportProgress("YOUR_ACHIEVEMENT_ID_APPRENTICE", 100, (bool success) => {
+            });
+        }
+        if (score >= 10)
+        {
+            Social.ReportProgress("YOUR_ACHIEVEMENT_ID_ROOKIE", 100, (bool success) => {
+            });
+        }
+        if (score >= 25)
+        {
+            Social.ReportProgress("YOUR_ACHIEVEMENT_ID_EXPERIENCED", 100, (bool success) => {
+            });
+        }
+        if (score >= 50)
+        {
+            Social.ReportProgress("YOUR_ACHIEVEMENT_ID_VETERAN", 100, (bool success) => {
+            });
+        }
+        if (score >= 75)
+        {
+            Social.ReportProgress("YOUR_ACHIEVEMENT_ID_MASTER", 100, (bool success) => {
+            });
+        }
+        if (score >= 100)
+        {
+            Social.ReportProgress("YOUR_ACHIEVEMENT_ID_GRANDMASTER", 100, (bool success) => {
+            });
+        }
+    }
+}
