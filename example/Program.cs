@@ -26,8 +26,8 @@ public static class Scene0 {
     public static void Build()
     {
         Add<Camera>("Main Camera", "MainCamera").backgroundColor = Color.black;
-        var matR = new Material { name = "red", color = Color.red };
-        var matY = new Material { name = "yellow", color = Color.yellow };
+        var matR = new Material { color = Color.red };
+        var matY = new Material { color = Color.yellow };
         var gameOver = Add<Image>("GameOver");
         gameOver.color = new Color(0, 0, 0, 0);
         gameOver.gameObject.SetActive(false);
