@@ -27,8 +27,9 @@ namespace Facebook.Unity {
 
     public static class FB {
         public static bool IsInitialized, IsLoggedIn;
-        // The signed-in user's first name and the last confirmed share.
-        public static string firstName, shared;
+        // The last confirmed share.
+        public static string shared;
+        static string firstName;
         static Action<bool> onHideUnity;
         static Action<string> dialog;
 
