@@ -80,9 +80,10 @@ public static class Program {
     // The platform the ball stands on; none until the first landing of the scene.
     static GameObject on;
 
-    static T Find<T>() { return UnityEngine.Object.FindObjectOfType<T>(); }
+    public static T Find<T>() { return UnityEngine.Object.FindObjectOfType<T>(); }
 
-    static void Run(float seconds)
+    // At least one frame.
+    public static void Run(float seconds = 0)
     {
         for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds / Step)); i++)
         {
@@ -143,7 +144,7 @@ public static class Program {
     public static void Main()
     {
         Engine.Start(Scene0.Build);
-        Run(0);
+        Run();
         Show();
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -172,7 +173,7 @@ public static class Program {
             }
             if (words[0] != "wait")
             {
-                Run(0);
+                Run();
             }
             Show();
         }

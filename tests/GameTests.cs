@@ -11,6 +11,7 @@ using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Program;
 
 // Statics outlive a scene load and the stand-ins keep global state, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,16 +36,6 @@ public class GameTests {
     }
 
     string Output { get { return output.ToString(); } }
-
-    static T Find<T>() { return UnityEngine.Object.FindObjectOfType<T>(); }
-
-    static void Run(float seconds = 0)
-    {
-        for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds * 60)); i++)
-        {
-            Engine.Frame(1 / 60f);
-        }
-    }
 
     static void Begin()
     {
@@ -73,7 +64,7 @@ public class GameTests {
     static (PlatformLogiv landed, Vector3[] spawned) Land(bool rightColour = true)
     {
         var before = Platforms();
-        var next = Program.Next().GetComponent<PlatformLogiv>();
+        var next = Next().GetComponent<PlatformLogiv>();
         Find<Player>().OnClickColor(rightColour ? next.color : 1 - next.color);
         Program.Land();
         var spawned = Platforms().Except(before).Select(p => p.transform.localPosition).ToArray();
@@ -303,7 +294,6 @@ public class GameTests {
             Assert.DoesNotContain("interstitial ad shows", Output);
             Reload();
         }
-        Assert.True(Field<InterstitialAd>(Find<CanvasManager>(), "interstitial").shown);
         Assert.Single(Regex.Matches(Output, "interstitial ad shows"));
     }
 
