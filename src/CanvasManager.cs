@@ -122,19 +122,26 @@ public class CanvasManager : MonoBehaviour {
     {
         // OnGUI can run several times per frame; tmatches is set to 0 right after Show, so the
         // interstitial opens once per five runs.
+        // The banner stays on the menu and is hidden once the game has started.
         if (PlayerPrefs.GetInt("Ads") != 1)
         {
-            bannerView.Show();
+            if (!StartGame)
+            {
+                bannerView.Show();
+            }
             if (tmatches == 5)
             {
                 interstitial.Show();
                 tmatches = 0;
             }
-            try
+            if (StartGame)
             {
-                bannerView.Hide();
-            }
-            catch {
+                try
+                {
+                    bannerView.Hide();
+                }
+                catch {
+                }
             }
         }
        
@@ -146,8 +153,7 @@ public class CanvasManager : MonoBehaviour {
         GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip);
         if (SignedIn)
         {
-            // If the leaderboard UI throws, the player signs in again; SignedIn is set true
-            // whatever the result.
+            // If the leaderboard UI throws, the player signs in again; SignedIn keeps the result.
             try
             {
                 Social.ShowLeaderboardUI();
@@ -156,7 +162,7 @@ public class CanvasManager : MonoBehaviour {
             {
                 Social.localUser.Authenticate((bool success) =>
                 {
-                    SignedIn = true;
+                    SignedIn = success;
                 });
             }          
         }
@@ -164,7 +170,7 @@ public class CanvasManager : MonoBehaviour {
         {
             Social.localUser.Authenticate((bool success) =>
             {
-                SignedIn = true;
+                SignedIn = success;
             });
         }
     }
@@ -182,7 +188,7 @@ public class CanvasManager : MonoBehaviour {
             {
                 Social.localUser.Authenticate((bool success) =>
                 {
-                    SignedIn = true;
+                    SignedIn = success;
                 });
             }
         }
@@ -190,7 +196,7 @@ public class CanvasManager : MonoBehaviour {
         {
             Social.localUser.Authenticate((bool success) =>
             {
-                SignedIn = true;
+                SignedIn = success;
             });
         }
     }

@@ -116,9 +116,12 @@ public class FBManager : MonoBehaviour
 
     void OnGetName(IResult result)
     {
-        // The result is read without checking for an error, so a reply without "first_name" fails
-        // here.
-        name = (string)result.ResultDictionary["first_name"];
+        // A failed request has no "first_name"; name stays empty and Update asks again.
+        object firstName;
+        if (result.ResultDictionary != null && result.ResultDictionary.TryGetValue("first_name", out firstName))
+        {
+            name = (string)firstName;
+        }
     }
 
     public void OnClickshare()

@@ -35,10 +35,10 @@ public class PlatformLogiv : MonoBehaviour {
     }	
 	// Update is called once per frame
 	void Update () {
-        // Runs on every platform every frame once Player.enable is false, so each live platform
-        // starts its own fade, and every OnComplete reports achievements, saves "Last" and reloads
+        // Once Player.enable is false, the first platform to see GO still hidden shows it and
+        // starts the one fade, whose OnComplete reports achievements, saves "Last" and reloads
         // scene 0.
-        if (!Player.enable)
+        if (!Player.enable && !GO.activeSelf)
         {
             GO.gameObject.SetActive(true);
             GO.GetComponent<UnityEngine.UI.Image>().DOFade(1,2).SetEase(Ease.Linear).OnComplete(delegate {

@@ -15,13 +15,8 @@ namespace GoogleMobileAds.Api {
 
     public class Ad {
         public bool loaded, shown;
-        public int shows;
         public void LoadAd(AdRequest request) { loaded = true; }
-        protected void Shown()
-        {
-            shown = true;
-            shows++;
-        }
+        protected void Shown() { shown = true; }
     }
 
     public class BannerView : Ad {

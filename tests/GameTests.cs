@@ -179,8 +179,8 @@ public class GameTests {
         Assert.Single(Regex.Matches(Output, "sound: game over"));
         Assert.Equal(3, PlayerPrefs.GetInt("Last"));
         var steps = PlayGamesPlatform.Instance.achievements;
-        Assert.True(steps["YOUR_INCREMENTAL_ACHIEVEMENT_ID_1"] > 0 && steps["YOUR_INCREMENTAL_ACHIEVEMENT_ID_1"] % 3 == 0);
-        Assert.Equal(steps["YOUR_INCREMENTAL_ACHIEVEMENT_ID_1"], steps["YOUR_INCREMENTAL_ACHIEVEMENT_ID_3"]);
+        Assert.Equal(3, steps["YOUR_INCREMENTAL_ACHIEVEMENT_ID_1"]);
+        Assert.Equal(3, steps["YOUR_INCREMENTAL_ACHIEVEMENT_ID_3"]);
         Run();
         Assert.Equal("3", Find<CanvasManager>().bests.text);
         Assert.True(Player.enable);
@@ -288,7 +288,9 @@ public class GameTests {
     {
         Begin();
         var banner = Field<BannerView>(Find<CanvasManager>(), "bannerView");
-        Assert.True(banner.shows > 0 && !banner.shown);
+        Assert.True(banner.shown);
+        Play();
+        Assert.False(banner.shown);
         for (int run = 2; run <= 5; run++)
         {
             Assert.DoesNotContain("interstitial ad shows", Output);
