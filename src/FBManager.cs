@@ -13,7 +13,7 @@ public class FBManager : MonoBehaviour
     public string name;
     public Font ko;
     public GameObject share;
-    bool dontdoit = true;
+    bool waitingForName = true;
 
     // Use this for initialization
     void Start()
@@ -34,8 +34,8 @@ public class FBManager : MonoBehaviour
     void Update()
     {
 		// GetName sends a new request every frame until the name arrives, so many requests can be
-		// pending; dontdoit stops this only when name is not empty.
-		if (FB.IsLoggedIn && dontdoit) {
+		// pending; waitingForName turns false only once name is not empty.
+		if (FB.IsLoggedIn && waitingForName) {
 			GetName ();
             // Before the reply arrives name may still be empty, which leaves only "welcome " on
             // the button.
@@ -43,7 +43,7 @@ public class FBManager : MonoBehaviour
             if (name.Length > 0)
             {
                 MainButton.font = ko;
-                dontdoit = false;
+                waitingForName = false;
             }
         }
     }

@@ -16,8 +16,8 @@ public class GameManager : MonoBehaviour {
     public static float timer;
     public static int score;
     public Color[] colorcam;
-    public static int colormanager;
-    public static int colman;
+    public static int cameraColorCount;
+    public static int platformColorCount;
     public Material matR;
     public Material matY;
     public Image butR;
@@ -31,8 +31,8 @@ public class GameManager : MonoBehaviour {
         PlatformLogiv.count = 0;
         GameLogic.FirstRound = true;
         score = 0;
-        colormanager = 0;
-        colman = 0;
+        cameraColorCount = 0;
+        platformColorCount = 0;
 	}
 	// Update is called once per frame
 	void Update () {
@@ -57,48 +57,48 @@ public class GameManager : MonoBehaviour {
     {
         // This runs every frame, so a new 1 s camera tween starts each frame toward the target for
         // the current stage.
-        if (colormanager < 5)
+        if (cameraColorCount < 5)
         {
             Camera.main.DOColor(Color.black, 1).SetEase(Ease.OutSine);
         }
         else
-        if (colormanager < 10)
+        if (cameraColorCount < 10)
         {
             Camera.main.DOColor(Color.blue, 1).SetEase(Ease.OutSine);
         }
         else
-        if (colormanager < 15)
+        if (cameraColorCount < 15)
         {
             Camera.main.DOColor(Color.magenta, 1).SetEase(Ease.OutSine);
         }
         else
-        if (colormanager < 25)
+        if (cameraColorCount < 25)
         {
             Camera.main.DOColor(Color.magenta, 1).SetEase(Ease.OutSine);
         }
         else
-        if (colormanager < 35)
+        if (cameraColorCount < 35)
         {
             Camera.main.DOColor(Color.green, 1).SetEase(Ease.OutSine);
         }
         else
-        if (colormanager < 45)
+        if (cameraColorCount < 45)
         {
-            // colorcam needs at least 4 entries once colormanager reaches 35.
+            // colorcam needs at least 4 entries once cameraColorCount reaches 35.
             Camera.main.DOColor(colorcam[0], 1).SetEase(Ease.OutSine);
         }
         else
-        if (colormanager < 55)
+        if (cameraColorCount < 55)
         {
             Camera.main.DOColor(colorcam[1], 1).SetEase(Ease.OutSine);
         }
         else
-        if (colormanager < 65)
+        if (cameraColorCount < 65)
         {
             Camera.main.DOColor(colorcam[2], 1).SetEase(Ease.OutSine);
         }
         else
-        if (colormanager < 75)
+        if (cameraColorCount < 75)
         {
             Camera.main.DOColor(colorcam[3], 1).SetEase(Ease.OutSine);
         }
@@ -106,12 +106,12 @@ public class GameManager : MonoBehaviour {
         {
             // At 75 the stages start again from black; the camera keeps its last colour for that
             // one frame.
-            colormanager = 0;
+            cameraColorCount = 0;
         }
 
         // Both materials and both buttons change together, so the button colours always match the
         // platform colours in each 25-landing stage.
-        if (colman < 25)
+        if (platformColorCount < 25)
         {
             matR.DOColor(Color.red, .5f);
             butR.DOColor(Color.red, .5f);
@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour {
             butY.DOColor(Color.yellow, .5f);
         }
         else
-        if (colman < 50)
+        if (platformColorCount < 50)
         {
             matR.DOColor(Color.green, .5f);
             butR.DOColor(Color.green, .5f);
@@ -127,7 +127,7 @@ public class GameManager : MonoBehaviour {
             butY.DOColor(Color.blue, .5f);
         }
         else
-        if (colman < 75)
+        if (platformColorCount < 75)
         {
             matR.DOColor(Color.black, .5f);
             butR.DOColor(Color.black, .5f);
@@ -135,7 +135,7 @@ public class GameManager : MonoBehaviour {
             butY.DOColor(Color.red, .5f);
         }
         else
-        if (colman < 100)
+        if (platformColorCount < 100)
         {
             matR.DOColor(Color.magenta, .5f);
             butR.DOColor(Color.magenta, .5f);
@@ -143,7 +143,7 @@ public class GameManager : MonoBehaviour {
             butY.DOColor(Color.grey, .5f);
         }
         else
-        if (colman < 150)
+        if (platformColorCount < 150)
         {
             matR.DOColor(Color.yellow, .5f);
             butR.DOColor(Color.yellow, .5f);
@@ -152,7 +152,7 @@ public class GameManager : MonoBehaviour {
         }
         else
         {
-            colman = 0;
+            platformColorCount = 0;
         }
     }
 

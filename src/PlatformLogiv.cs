@@ -81,8 +81,8 @@ public class PlatformLogiv : MonoBehaviour {
                 count++;
                 Debug.Log(count);
                 GameManager.score++;
-                GameManager.colman++;
-                GameManager.colormanager++;
+                GameManager.platformColorCount++;
+                GameManager.cameraColorCount++;
             }            
             // The first round and later rounds use different spawn offsets; count, already
             // increased above, picks which platforms appear next.

@@ -140,7 +140,7 @@ public class GameTests {
         Begin();
         Play();
         var landing = Land();
-        Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { GameManager.score, PlatformLogiv.count, GameManager.colman, GameManager.colormanager });
+        Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { GameManager.score, PlatformLogiv.count, GameManager.platformColorCount, GameManager.cameraColorCount });
         Assert.Single(landing.spawned);
     }
 
@@ -216,20 +216,20 @@ public class GameTests {
     {
         Begin();
         var gm = Find<GameManager>();
-        GameManager.colormanager = 35;
-        GameManager.colman = 25;
+        GameManager.cameraColorCount = 35;
+        GameManager.platformColorCount = 25;
         Run(3);
         Near(gm.colorcam[0], Camera.main.backgroundColor);
         Near(Color.green, gm.butR.color);
         Near(Color.blue, gm.matY.color);
-        GameManager.colman = 100;
+        GameManager.platformColorCount = 100;
         Run(3);
         Near(Color.yellow, gm.matR.color);
         Near(Color.red, gm.matY.color);
-        GameManager.colormanager = 75;
-        GameManager.colman = 150;
+        GameManager.cameraColorCount = 75;
+        GameManager.platformColorCount = 150;
         Run();
-        Assert.Equal(new[] { 0, 0 }, new[] { GameManager.colormanager, GameManager.colman });
+        Assert.Equal(new[] { 0, 0 }, new[] { GameManager.cameraColorCount, GameManager.platformColorCount });
     }
 
     [Fact]
