@@ -48,7 +48,7 @@ public class CanvasManager : MonoBehaviour {
         Social.ReportScore(PlayerPrefs.GetInt("Last"), "YOUR_LEADERBOARD_ID", (bool success) => { });
         Social.ReportScore(PlayerPrefs.GetInt("Best"), "YOUR_LEADERBOARD_ID", (bool success) => { });
 
-        bests.text = (PlayerPrefs.GetInt("Best")).ToString();
+        bests.text = PlayerPrefs.GetInt("Best").ToString();
 
         PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder()
         .Build();

@@ -107,7 +107,7 @@ public class FBManager : MonoBehaviour
 
     public void GetName()
     {
-        FB.API("/me?fields=first_name", Facebook.Unity.HttpMethod.GET, OnGetName);
+        FB.API("/me?fields=first_name", HttpMethod.GET, OnGetName);
         if (!share.activeSelf)
         {
             share.SetActive(true);

@@ -47,8 +47,7 @@ public class GameManager : MonoBehaviour {
         int minutes = Mathf.FloorToInt(timer / 60F);
         int seconds = Mathf.FloorToInt(timer - minutes * 60);
 
-        string niceTime = string.Format("{0:0}:{1:00}", minutes, seconds);
-        time.text = niceTime;
+        time.text = string.Format("{0:0}:{1:00}", minutes, seconds);
         scoret.text = score.ToString();
     }
 

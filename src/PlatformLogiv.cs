@@ -40,7 +40,7 @@ public class PlatformLogiv : MonoBehaviour {
         // scene 0.
         if (!Player.enable && !GO.activeSelf)
         {
-            GO.gameObject.SetActive(true);
+            GO.SetActive(true);
             GO.GetComponent<UnityEngine.UI.Image>().DOFade(1,2).SetEase(Ease.Linear).OnComplete(delegate {
                 #region Achievement
                 // Each of the three incremental achievements is raised by the run's whole score,
@@ -212,7 +212,7 @@ public class PlatformLogiv : MonoBehaviour {
         // Each exit starts a new 2 s delayed sink and destroy, so a platform left more than once
         // has several tweens aiming at the same object.
         transform.DOLocalMoveY(-5, 1.5f).SetEase(Ease.InSine).SetDelay(2).OnComplete(delegate {
-            Destroy(this.gameObject);
+            Destroy(gameObject);
         });
     }
     //Random platform

@@ -52,8 +52,6 @@ namespace UnityEngine {
             Engine.scene.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
-
         // The active scene object of that name, or null.
         public static GameObject Find(string name) { return Engine.scene.FirstOrDefault(g => g.activeSelf && g.name == name); }
 
